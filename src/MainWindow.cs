@@ -500,7 +500,7 @@ namespace astatine {
 			statusbar1.Pop (id);
 			// Only Apply takes the new settings. Cancel keeps the old ones but has already popped
 			// the status text.
-			if ((int)(Gtk.ResponseType.Apply) == (int)ret) {
+			if ((int)(Gtk.ResponseType.Ok) == (int)ret) {
 				VerbindungsName = myduckdialog.connectionName;
 				VerbindungsSpeed = myduckdialog.connectionSpeed;
 				VerbindungsTyp = myduckdialog.connectionType;
@@ -713,7 +713,7 @@ namespace astatine {
 		private void OnBetriebsmodusChanged (object o, EventArgs args)
 		{
 			Gtk.ComboBox box = o as Gtk.ComboBox;
-			if (box == null)
+			if (box == null || box.Active < 0)
 				return;
 			// The combo index maps to a device mode through Betriebsmodi, so the combo entries and
 			// the array have to stay in the same order.

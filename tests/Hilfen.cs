@@ -1,0 +1,112 @@
+// Hilfen fuer die Tests: das Hauptfenster wie im Programm bauen, seine Widgets lesen,
+// die Hauptschleife laufen lassen und modale Dialoge bedienen.
+using System;
+using System.Reflection;
+using System.Threading;
+using Gtk;
+using NUnit.Framework;
+
+namespace astatine
+{
+	public class Fenstertest
+	{
+		protected MainWindow fenster;
+
+		[TestFixtureSetUp]
+		public void GtkStarten ()
+		{
+			Application.Init ();
+		}
+
+		[SetUp]
+		public void FensterBauen ()
+		{
+			fenster = new MainWindow ();
+			Warte (() => W<Window> ("mainwindow").Visible);
+		}
+
+		[TearDown]
+		public void FensterSchliessen ()
+		{
+			if (W<MenuItem> ("menuitem_Disconnect").Sensitive)
+				W<MenuItem> ("menuitem_Disconnect").Activate ();
+			W<Window> ("mainwindow").Destroy ();
+			Warte (() => false, 100);
+		}
+
+		// Gebundenes Widget (oder anderes Feld) des Fensters
+		protected T W<T> (string name)
+		{
+			return Feld<T> (fenster, name);
+		}
+
+		protected static T Feld<T> (object objekt, string name)
+		{
+			FieldInfo feld = objekt.GetType ().GetField (name, BindingFlags.NonPublic | BindingFlags.Instance);
+			return (T)feld.GetValue (objekt);
+		}
+
+		// Laesst die Hauptschleife laufen, bis die Bedingung gilt oder die Zeit um ist
+		protected static bool Warte (Func<bool> bedingung, int ms = 10000)
+		{
+			DateTime ende = DateTime.Now.AddMilliseconds (ms);
+			while (DateTime.Now < ende) {
+				while (Application.EventsPending ())
+					Application.RunIteration (false);
+				if (bedingung ())
+					return true;
+				Thread.Sleep (10);
+			}
+			return bedingung ();
+		}
+
+		// Bedient den naechsten sichtbaren Dialog des Typs T, sobald er laeuft
+		protected static void ImDialog<T> (Action<T> schritte) where T : Dialog
+		{
+			GLib.Timeout.Add (50, delegate {
+				foreach (Window w in Window.ListToplevels ()) {
+					if (w is T && w.Visible) {
+						schritte ((T)w);
+						return false;
+					}
+				}
+				return true;
+			});
+		}
+
+		protected static Button Knopf (Dialog dialog, string beschriftung)
+		{
+			foreach (Widget w in dialog.ActionArea.Children)
+				if (w is Button && ((Button)w).Label == beschriftung)
+					return (Button)w;
+			return null;
+		}
+
+		// Text des Statusbalkens, wie ihn der Bediener sieht
+		protected string Status ()
+		{
+			return ErstesLabel (W<Statusbar> ("statusbar1")).Text;
+		}
+
+		static Label ErstesLabel (Container c)
+		{
+			foreach (Widget w in c.Children) {
+				if (w is Label)
+					return (Label)w;
+				if (w is Container && ErstesLabel ((Container)w) != null)
+					return ErstesLabel ((Container)w);
+			}
+			return null;
+		}
+
+		// Verbindungseinstellungen ueber das Menue: Name eintippen, Apply
+		protected void Einstellen (string port)
+		{
+			ImDialog<connectionDialog> (d => {
+				Feld<ComboBoxEntry> (d, "Schnittstellenname").Entry.Text = port;
+				Knopf (d, Stock.Apply).Click ();
+			});
+			W<MenuItem> ("menuitem_Connectionsettings").Activate ();
+		}
+	}
+}
