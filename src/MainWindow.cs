@@ -584,6 +584,45 @@ namespace astatine {
 				mySchnittstelle.Close ();
 		}
 
+		// Verbindung aufbauen Callback
+		private void on_connect_menuitem_activate (System.Object o, EventArgs args)
+		{
+			try {
+				mySchnittstelle = new Schnittstelle (VerbindungsTyp, VerbindungsName, VerbindungsSpeed);
+			}
+			catch (Exception e) {
+				Meldung (Mono.Unix.Catalog.GetString ("Verbinden: ") + e.Message);
+				ConnectGUIEinstellungen (false, Mono.Unix.Catalog.GetString ("Nicht verbunden."));
+				return;
+			}
+			// Geraetedaten
+			entry_Seriennummer.Text = mySchnittstelle.getValue (parameter.SERIALNUMBER).ToString ();
+			Softwareversion_Controller = mySchnittstelle.getValue (parameter.SOFTWAREVERSION);
+			entry_Softwareversion.Text = Softwareversion_Controller.ToString ();
+			entry_Flashversion.Text = mySchnittstelle.getValue (parameter.FLASHVERSION).ToString ();
+			Strom_CW_max = mySchnittstelle.getValue (parameter.MAXCURRENTCW);
+
+			// Zusatzmodule auflisten, Triggererweiterung und Messmodul nur wenn vorhanden zeigen
+			Addons = new BitVector32 ((int)mySchnittstelle.getValue (parameter.INSTADDON));
+			string[] namen = { "Astatine", "Beryllium", "Display", "Notaustaster", "Schluesselschalter", "Triggererweiterung", "Messmodul" };
+			int[] masken = { maskAstatine, maskBeryllium, maskDisplay, maskNotaustaster, maskSchluesselschalter, maskTriggererweiterung, maskMessmodul };
+			textview_Addons.Buffer.Clear ();
+			for (int i = 0; i < namen.Length; i++) {
+				if (Addons[masken[i]])
+					textview_Addons.Buffer.InsertAtCursor (namen[i] + "\n");
+			}
+			frame_Triggererweiterung.Visible = Addons[maskTriggererweiterung];
+			table_Messmodul.Visible = Addons[maskMessmodul];
+
+			holeModus ();
+			holeBetriebsmodus ();
+
+			fuelleHoleWertArray ();
+			IndexToGet = 0;
+			getValueTimer.Start ();
+			ConnectGUIEinstellungen (true, Mono.Unix.Catalog.GetString ("Verbunden."));
+		}
+
 		// Diagnose ein/aus schalten Callback
 		private void on_menuitem_Diagnose_toggled (System.Object obj, EventArgs args)
 		{
@@ -2047,6 +2086,25 @@ namespace astatine {
 				spinbutton_GrenzstromPuls.Sensitive = false;
 				spinbutton_GrenzstromCW.Sensitive = false;
 			}
+		}
+
+		// Unterstuetzte Betriebsmodi holen: Bit n-1 gesetzt heisst Modus n (ohne das Register 0)
+		private void holeModus ()
+		{
+			Modes = (uint)mySchnittstelle.getValue (parameter.SUPPORTEDMODES);
+			// Modi ueber 5 vom letzten Verbinden entfernen
+			while (combobox_Betriebsmodus.Model.IterNChildren () > 4)
+				combobox_Betriebsmodus.RemoveText (4);
+			Betriebsmodi = new int[] { 2, 3, 4, 5 };
+			for (int modus = 6; modus <= 32; modus++) {
+				if ((Modes & (1u << (modus - 1))) != 0) {
+					Array.Resize (ref Betriebsmodi, Betriebsmodi.Length + 1);
+					Betriebsmodi[Betriebsmodi.Length - 1] = modus;
+					combobox_Betriebsmodus.AppendText (String.Format (Mono.Unix.Catalog.GetString ("Modus {0}"), modus));
+				}
+			}
+			// Burstanzahl nur beim neuen Lasertreiber (Modus 3)
+			vbox_Burstanzahl.Visible = (Modes & 4u) != 0;
 		}
 
 		private void holeBetriebsmodus ()

@@ -11,6 +11,7 @@ namespace astatine
 	public class Fenstertest
 	{
 		protected MainWindow fenster;
+		protected Geraet geraet;
 
 		[TestFixtureSetUp]
 		public void GtkStarten ()
@@ -32,6 +33,9 @@ namespace astatine
 				W<MenuItem> ("menuitem_Disconnect").Activate ();
 			W<Window> ("mainwindow").Destroy ();
 			Warte (() => false, 100);
+			if (geraet != null)
+				geraet.Dispose ();
+			geraet = null;
 		}
 
 		// Gebundenes Widget (oder anderes Feld) des Fensters
@@ -74,29 +78,28 @@ namespace astatine
 			});
 		}
 
-		protected static Button Knopf (Dialog dialog, string beschriftung)
+		// Erstes Widget des Typs T unter c, fuer das die Bedingung gilt
+		protected static T Finde<T> (Container c, Func<T, bool> bedingung) where T : Widget
 		{
-			foreach (Widget w in dialog.ActionArea.Children)
-				if (w is Button && ((Button)w).Label == beschriftung)
-					return (Button)w;
+			foreach (Widget w in c.Children) {
+				if (w is T && bedingung ((T)w))
+					return (T)w;
+				T gefunden = (w is Container) ? Finde<T> ((Container)w, bedingung) : null;
+				if (gefunden != null)
+					return gefunden;
+			}
 			return null;
+		}
+
+		protected static Button Knopf (Container c, string beschriftung)
+		{
+			return Finde<Button> (c, b => b.Label == beschriftung);
 		}
 
 		// Text des Statusbalkens, wie ihn der Bediener sieht
 		protected string Status ()
 		{
-			return ErstesLabel (W<Statusbar> ("statusbar1")).Text;
-		}
-
-		static Label ErstesLabel (Container c)
-		{
-			foreach (Widget w in c.Children) {
-				if (w is Label)
-					return (Label)w;
-				if (w is Container && ErstesLabel ((Container)w) != null)
-					return ErstesLabel ((Container)w);
-			}
-			return null;
+			return Finde<Label> (W<Statusbar> ("statusbar1"), l => true).Text;
 		}
 
 		// Verbindungseinstellungen ueber das Menue: Name eintippen, Apply
@@ -107,6 +110,14 @@ namespace astatine
 				Knopf (d, Stock.Apply).Click ();
 			});
 			W<MenuItem> ("menuitem_Connectionsettings").Activate ();
+		}
+
+		// Stand-in starten (Registerzeilen ueberschreiben stubs/register.txt), einstellen, verbinden
+		protected void Verbinden (params string[] register)
+		{
+			geraet = new Geraet (register);
+			Einstellen (geraet.Port);
+			W<MenuItem> ("menuitem_Connect").Activate ();
 		}
 	}
 }
