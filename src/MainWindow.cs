@@ -1910,26 +1910,6 @@ namespace astatine {
 					holeWertArray[cnt++] = new holeWert (holeAnalog1);
 					holeWertArray[cnt++] = new holeWert (holeAnalog2);
 				}
-				//Triggererweiterung
-				if (Addons[maskTriggererweiterung]) {
-					//gating
-					holeWertArray[cnt++] = new holeWert (holeGating2);
-					//pockelstart
-					holeWertArray[cnt++] = new holeWert (holePockelstartzeit2);
-					//pockelhold
-					holeWertArray[cnt++] = new holeWert (holePockelhaltezeit2);
-					//pockelinvert
-					holeWertArray[cnt++] = new holeWert (holePockelinvert2);
-					//Gating
-					holeWertArray[cnt++] = new holeWert (holeGating3);
-					//pockelstart
-					holeWertArray[cnt++] = new holeWert (holePockelstartzeit3);
-					//pockelhold
-					holeWertArray[cnt++] = new holeWert (holePockelhaltezeit3);
-					//pockelinvert
-					holeWertArray[cnt++] = new holeWert (holePockelinvert3);
-				}
-
 				//Standardabfragen
 				holeWertArray[cnt++] = new holeWert (holeLaserAnAus);
 				holeWertArray[cnt++] = new holeWert (holeLaseranzeitMinuten);
@@ -1976,6 +1956,27 @@ namespace astatine {
 				holeWertArray[cnt++] = new holeWert (hole_Softstart_Startstrom);
 				holeWertArray[cnt++] = new holeWert (hole_Softstart_Inkrement);
 				holeWertArray[cnt++] = new holeWert (holeReglerTemperatur);
+
+				//Triggererweiterung
+				// (nach Pulspause und Pulsdauer, aus denen die Pockels-Bereiche berechnet werden)
+				if (Addons[maskTriggererweiterung]) {
+					//gating
+					holeWertArray[cnt++] = new holeWert (holeGating2);
+					//pockelstart
+					holeWertArray[cnt++] = new holeWert (holePockelstartzeit2);
+					//pockelhold
+					holeWertArray[cnt++] = new holeWert (holePockelhaltezeit2);
+					//pockelinvert
+					holeWertArray[cnt++] = new holeWert (holePockelinvert2);
+					//Gating
+					holeWertArray[cnt++] = new holeWert (holeGating3);
+					//pockelstart
+					holeWertArray[cnt++] = new holeWert (holePockelstartzeit3);
+					//pockelhold
+					holeWertArray[cnt++] = new holeWert (holePockelhaltezeit3);
+					//pockelinvert
+					holeWertArray[cnt++] = new holeWert (holePockelinvert3);
+				}
 
 				//Burstanzahl nur im Burstmodus
 				if (Array.BinarySearch (Betriebsmodi, 3) >= 0) {

@@ -119,5 +119,50 @@ namespace astatine
 			Einstellen (geraet.Port);
 			W<MenuItem> ("menuitem_Connect").Activate ();
 		}
+
+		// Benutzermodus ueber das Menue: Code eintippen, OK
+		protected void Benutzermodus (string code)
+		{
+			ImDialog<Dialog> (d => {
+				Finde<Entry> (d, e => true).Text = code;
+				Knopf (d, "OK").Click ();
+			});
+			W<MenuItem> ("menuitem_UserMode").Activate ();
+		}
+
+		// Verbinden, Benutzermodus 2, Laserseite zeigen
+		protected void Laserseite (params string[] register)
+		{
+			Verbinden (register);
+			// Eine Runde des Pollers abwarten, wie der Bediener die Werte erst sieht
+			Assert.IsTrue (Warte (() => geraet.Ausgabe ().Contains ("G16 -> ")));
+			Benutzermodus ("4711");
+			W<Notebook> ("notebook1").CurrentPage = 1;
+			Assert.IsTrue (Warte (() => W<Notebook> ("notebook1").GetNthPage (1).Sensitive));
+		}
+
+		// Fokus wie beim Bediener: Zeiger ins Fenster, dann das Widget
+		protected void Fokus (Widget w)
+		{
+			Window haupt = W<Window> ("mainwindow");
+			int x, y;
+			haupt.GdkWindow.GetOrigin (out x, out y);
+			haupt.Display.WarpPointer (haupt.Screen, x + 10, y + 10);
+			Assert.IsTrue (Warte (() => haupt.HasToplevelFocus));
+			w.GrabFocus ();
+			Assert.IsTrue (w.HasFocus);
+		}
+
+		protected void Eingeben (string spinbutton, double wert)
+		{
+			Fokus (W<SpinButton> (spinbutton));
+			W<SpinButton> (spinbutton).Value = wert;
+		}
+
+		protected void Klicken (string knopf)
+		{
+			Fokus (W<Button> (knopf));
+			W<Button> (knopf).Click ();
+		}
 	}
 }
