@@ -2089,7 +2089,7 @@ namespace astatine {
 			}
 		}
 
-		// Unterstuetzte Betriebsmodi holen: Bit n-1 gesetzt heisst Modus n (ohne das Register 0)
+		// Unterstuetzte Betriebsmodi holen: Bit n-1 gesetzt heisst Modus n (ein Treiber ohne das Register meldet 0)
 		private void holeModus ()
 		{
 			Modes = (uint)mySchnittstelle.getValue (parameter.SUPPORTEDMODES);
