@@ -188,7 +188,10 @@ namespace astatine
 			W<ComboBox> ("combobox_CANGeschwindigkeit").Active = 2;
 			W<ComboBox> ("combobox_SerielleGeschwindigkeit").Active = 7;
 			Erhielt ("P150 100", "P151 101", "P152 102", "P153 250", "P154 115200");
-			Assert.AreEqual (2, geraet.Ausgabe ().Split (new string[] { "QUIET -> 1" }, StringSplitOptions.None).Length - 1);
+			// Der Stand-in gibt "QUIET -> 1" erst nach seiner Antwort aus: auf die zweite Zeile warten
+			Func<int> quiet = () => geraet.Ausgabe ().Split (new string[] { "QUIET -> 1" }, StringSplitOptions.None).Length - 1;
+			Warte (() => quiet () >= 2);
+			Assert.AreEqual (2, quiet (), geraet.Ausgabe ());
 			StringAssert.EndsWith (", 115200: Verbunden.", Status ());
 		}
 
