@@ -589,33 +589,35 @@ namespace astatine {
 		{
 			try {
 				mySchnittstelle = new Schnittstelle (VerbindungsTyp, VerbindungsName, VerbindungsSpeed);
+				// Geraetedaten
+				entry_Seriennummer.Text = mySchnittstelle.getValue (parameter.SERIALNUMBER).ToString ();
+				Softwareversion_Controller = mySchnittstelle.getValue (parameter.SOFTWAREVERSION);
+				entry_Softwareversion.Text = Softwareversion_Controller.ToString ();
+				entry_Flashversion.Text = mySchnittstelle.getValue (parameter.FLASHVERSION).ToString ();
+				Strom_CW_max = mySchnittstelle.getValue (parameter.MAXCURRENTCW);
+
+				// Zusatzmodule auflisten, Triggererweiterung und Messmodul nur wenn vorhanden zeigen
+				Addons = new BitVector32 ((int)mySchnittstelle.getValue (parameter.INSTADDON));
+				string[] namen = { "Astatine", "Beryllium", "Display", "Notaustaster", "Schluesselschalter", "Triggererweiterung", "Messmodul" };
+				int[] masken = { maskAstatine, maskBeryllium, maskDisplay, maskNotaustaster, maskSchluesselschalter, maskTriggererweiterung, maskMessmodul };
+				textview_Addons.Buffer.Clear ();
+				for (int i = 0; i < namen.Length; i++) {
+					if (Addons[masken[i]])
+						textview_Addons.Buffer.InsertAtCursor (namen[i] + "\n");
+				}
+				frame_Triggererweiterung.Visible = Addons[maskTriggererweiterung];
+				table_Messmodul.Visible = Addons[maskMessmodul];
+
+				holeModus ();
+				holeBetriebsmodus ();
 			}
 			catch (Exception e) {
 				Meldung (Mono.Unix.Catalog.GetString ("Verbinden: ") + e.Message);
+				if (mySchnittstelle != null)
+					mySchnittstelle.Close ();
 				ConnectGUIEinstellungen (false, Mono.Unix.Catalog.GetString ("Nicht verbunden."));
 				return;
 			}
-			// Geraetedaten
-			entry_Seriennummer.Text = mySchnittstelle.getValue (parameter.SERIALNUMBER).ToString ();
-			Softwareversion_Controller = mySchnittstelle.getValue (parameter.SOFTWAREVERSION);
-			entry_Softwareversion.Text = Softwareversion_Controller.ToString ();
-			entry_Flashversion.Text = mySchnittstelle.getValue (parameter.FLASHVERSION).ToString ();
-			Strom_CW_max = mySchnittstelle.getValue (parameter.MAXCURRENTCW);
-
-			// Zusatzmodule auflisten, Triggererweiterung und Messmodul nur wenn vorhanden zeigen
-			Addons = new BitVector32 ((int)mySchnittstelle.getValue (parameter.INSTADDON));
-			string[] namen = { "Astatine", "Beryllium", "Display", "Notaustaster", "Schluesselschalter", "Triggererweiterung", "Messmodul" };
-			int[] masken = { maskAstatine, maskBeryllium, maskDisplay, maskNotaustaster, maskSchluesselschalter, maskTriggererweiterung, maskMessmodul };
-			textview_Addons.Buffer.Clear ();
-			for (int i = 0; i < namen.Length; i++) {
-				if (Addons[masken[i]])
-					textview_Addons.Buffer.InsertAtCursor (namen[i] + "\n");
-			}
-			frame_Triggererweiterung.Visible = Addons[maskTriggererweiterung];
-			table_Messmodul.Visible = Addons[maskMessmodul];
-
-			holeModus ();
-			holeBetriebsmodus ();
 
 			fuelleHoleWertArray ();
 			IndexToGet = 0;
@@ -1046,11 +1048,14 @@ namespace astatine {
 
 			if (mySchnittstelle != null) {
 				try {
-					// On refusal the radio button is cleared and the spin buttons are set to
-					// match; this runs with the handler still attached, so the change triggers
-					// this handler again.
+					// On refusal the radio buttons follow the value the device reports and the
+					// spin buttons are set to match; this runs with the handler still attached,
+					// so the change triggers this handler again.
 					if (!mySchnittstelle.putValue (12u, ref zero_one)) {
-						radio.Active = false;
+						if (zero_one < 0.5)
+							radio.Active = true;
+						else
+							radiobutton_Pulsfrequenz.Active = true;
 						value = radio.Active;
 						spinbutton_Pulspause.Sensitive = value;
 						spinbutton_Pulsfrequenz.Sensitive = !value;
@@ -2061,9 +2066,11 @@ namespace astatine {
 						}
 					});
 				} else {
-					Meldung (Mono.Unix.Catalog.GetString ("Timer l\u00E4uft obwohl keine Verbindung zum Ger\u00E4t besteht. Stoppe Timer."));
 					timer.Stop ();
-					menuitem_Disconnect.Activate ();
+					Gtk.Application.Invoke (delegate {
+						Meldung (Mono.Unix.Catalog.GetString ("Timer l\u00E4uft obwohl keine Verbindung zum Ger\u00E4t besteht. Stoppe Timer."));
+						menuitem_Disconnect.Activate ();
+					});
 				}
 			}
 			catch (Exception) {
@@ -2089,10 +2096,15 @@ namespace astatine {
 			}
 		}
 
-		// Unterstuetzte Betriebsmodi holen: Bit n-1 gesetzt heisst Modus n (ein Treiber ohne das Register meldet 0)
+		// Unterstuetzte Betriebsmodi holen: Bit n-1 gesetzt heisst Modus n (ein Treiber ohne das Register kennt keine weiteren)
 		private void holeModus ()
 		{
-			Modes = (uint)mySchnittstelle.getValue (parameter.SUPPORTEDMODES);
+			try {
+				Modes = (uint)mySchnittstelle.getValue (parameter.SUPPORTEDMODES);
+			}
+			catch (ApplicationException) {
+				Modes = 0;
+			}
 			// Modi ueber 5 vom letzten Verbinden entfernen
 			while (combobox_Betriebsmodus.Model.IterNChildren () > 4)
 				combobox_Betriebsmodus.RemoveText (4);

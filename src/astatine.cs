@@ -26,7 +26,7 @@ namespace astatine
 		[STAThread]
 		public static void Main(string[] args)
 		{	
-			// Any exception from start-up or the GTK main loop ends the program silently.
+			// Any exception from start-up or the GTK main loop ends the program with its message.
 			try 
 			{
 				Mono.Unix.Catalog.Init("astatine", "./locale");
@@ -35,8 +35,9 @@ namespace astatine
 				new MainWindow ();
 				Application.Run ();
 			}
-			catch(Exception) 
+			catch(Exception e) 
 			{
+				Console.Error.WriteLine(e);
 			}
 		}
 		public const string version = "1.3";
@@ -271,13 +272,19 @@ namespace astatine
 			// Waits for a running transfer to finish; if that wait times out, it throws before
 			// anything is closed.
 			WaitForNotBusy();
-			Dispose(true);
+			lock(io_lock)
+			{
+				Dispose(true);
+			}
 		}
 		
 		public void Close()
 		{
 			WaitForNotBusy();
-			Dispose(true);
+			lock(io_lock)
+			{
+				Dispose(true);
+			}
 		}
 		
 	    private void Dispose(bool disposing)
@@ -363,7 +370,10 @@ namespace astatine
 				            }
 				        }
 				    }
-				    catch (Exception) { }
+				    catch (Exception)
+					{
+						ClearInputBuffer();
+					}
 				    finally
 				    {
 				        busy = false;
@@ -430,8 +440,7 @@ namespace astatine
 		{	
 			lock(io_lock)
 			{
-				// Stays 0 if the read fails, so callers cannot tell a failed read from a real
-				// zero.
+				// A failed read is passed on to the caller once the input buffer is cleared.
 				double returnValue = 0;	//wird als return Wert verwendet			
 				busy  = true;
 				try
@@ -449,6 +458,7 @@ namespace astatine
 				{
 				   busy = false;
 				   ClearInputBuffer();
+				   throw;
 				}
 				finally
 				{

@@ -84,8 +84,8 @@ namespace astatine
 			if (AnzahlPorts > 0) {
 				Schnittstellenname.Active = 0;
 			} else {
-				// With no openable port the entry shows a placeholder text, which is non-empty and
-				// so still counts as filled for checkBoxes.
+				// With no openable port the entry shows a placeholder text, which checkBoxes counts
+				// as empty.
 				Schnittstellenname.Entry.Text = Catalog.GetString("Schnittstellenname");
 			}
 		}
@@ -149,7 +149,7 @@ namespace astatine
 		}
 
 		private void checkBoxes () {
-			bool namensfeld = String.IsNullOrEmpty(Schnittstellenname.ActiveText);
+			bool namensfeld = String.IsNullOrEmpty(Schnittstellenname.ActiveText) || Schnittstellenname.ActiveText == Catalog.GetString("Schnittstellenname");
 			bool speedfeld = String.IsNullOrEmpty(Schnittstellengeschwindigkeit.ActiveText);
 			bool typfeld = String.IsNullOrEmpty(typ_schnittstelle.ActiveText);
 			if (namensfeld || speedfeld || typfeld) {

@@ -51,8 +51,8 @@ namespace astatine
 		[Test]
 		public void OhneAntwort ()
 		{
-			// Ein Register, das das Geraet nicht kennt, liest sich als 0
-			Assert.AreEqual (0, schnittstelle.getValue (99));
+			// Ein Register, das das Geraet nicht kennt, ist ein Lesefehler, kein Wert 0
+			Assert.Throws<ApplicationException> (() => schnittstelle.getValue (99));
 			Assert.IsTrue (schnittstelle.putValueNoAnswer (parameter.FRAM, 0));
 			Assert.IsTrue (geraet.Erhielt ("P14 0"));
 		}
