@@ -613,9 +613,7 @@ namespace astatine {
 			}
 			catch (Exception e) {
 				Meldung (Mono.Unix.Catalog.GetString ("Verbinden: ") + e.Message);
-				if (mySchnittstelle != null)
-					mySchnittstelle.Close ();
-				ConnectGUIEinstellungen (false, Mono.Unix.Catalog.GetString ("Nicht verbunden."));
+				menuitem_Disconnect.Activate ();
 				return;
 			}
 
