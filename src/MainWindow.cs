@@ -1388,13 +1388,11 @@ namespace astatine {
 						if (Addons[maskTriggererweiterung]) {
 							if (checkbutton_Gating2.Active) {
 								double temp = 0;
+								gatingchanged = false;
 								try {
 									mySchnittstelle.putValue (115u, ref temp);
 									lock (eventLock) {
 										checkbutton_Gating2.Toggled -= new System.EventHandler (on_checkbutton_Gating2_toggled);
-										// gatingchanged is shared by all three gating blocks, so
-										// once it is set a later finally may reattach a handler
-										// that was never removed, adding it twice.
 										gatingchanged = true;
 										checkbutton_Gating2.Active = (temp > 0.5) ? true : false;
 									}
@@ -1409,6 +1407,7 @@ namespace astatine {
 							}
 							if (checkbutton_Gating3.Active) {
 								double temp = 0;
+								gatingchanged = false;
 								try {
 									mySchnittstelle.putValue (119u, ref temp);
 									lock (eventLock) {
