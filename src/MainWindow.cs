@@ -336,7 +336,7 @@ namespace astatine {
 				// cw
 				case 1:
 					// Sollstromrange setzen
-					temp = mySchnittstelle.getValue (8u);
+					temp = mySchnittstelle.getValue (parameter.LIMITCW);
 					// The label shows the smaller of the device limit and Strom_CW_max, and the
 					// Sollstrom range below uses the same clamped temp.
 					label_Sollstrom.Text =	String.Format(Mono.Unix.Catalog.GetString ("Sollstrom [0-{0:#0.##}A]"), System.Math.Min (temp, Strom_CW_max));
@@ -353,12 +353,12 @@ namespace astatine {
 					// Modes 2 to 5 take their limits from device registers 201 to 208, so each
 					// read can throw; an exception jumps to the catch and the flags restore only
 					// the handlers detached so far.
-					Strom_Puls_max = mySchnittstelle.getValue (201u);
+					Strom_Puls_max = mySchnittstelle.getValue (parameter.MAXCURRENTPULSE);
 					// Sollstromrange setzen
-					temp = mySchnittstelle.getValue (9u);
+					temp = mySchnittstelle.getValue (parameter.LIMITPULSE);
 					label_Sollstrom.Text = Mono.Unix.Catalog.GetString ("Sollstrom [A]");
 					// Biasstrom
-					Strom_Bias_max = mySchnittstelle.getValue (202u);
+					Strom_Bias_max = mySchnittstelle.getValue (parameter.MAXCURRENTBIAS);
 					// The ValueChanged handler is removed so that clamping into the new range is
 					// not sent back to the device as a user edit.
 					lock (eventLock) {
@@ -369,8 +369,8 @@ namespace astatine {
 					label_Biasstrom.Text = Mono.Unix.Catalog.GetString ("Biasstrom [A]");
 
 					// Pulsdauer
-					Pulsdauer_min = mySchnittstelle.getValue (203u);
-					Pulsdauer_max = mySchnittstelle.getValue (204u);
+					Pulsdauer_min = mySchnittstelle.getValue (parameter.MINPULSEDURATION);
+					Pulsdauer_max = mySchnittstelle.getValue (parameter.MAXPULSEDURATION);
 					lock (eventLock) {
 						spinbutton_Pulsdauer.ValueChanged -= new System.EventHandler (on_Pulsdauer_value_changed);
 						pulsdauerchanged = true;
@@ -380,8 +380,8 @@ namespace astatine {
 					label_Pulsdauer.Text =
 						Mono.Unix.Catalog.GetString ("Pulsdauer [µs]");
 					// Pulspause
-					Pulspause_min = mySchnittstelle.getValue (205u);
-					Pulspause_max = mySchnittstelle.getValue (206u);
+					Pulspause_min = mySchnittstelle.getValue (parameter.MINPAUSEDURATION);
+					Pulspause_max = mySchnittstelle.getValue (parameter.MAXPAUSEDURATION);
 					lock (eventLock) {
 						spinbutton_Pulspause.ValueChanged -= new System.EventHandler (on_Pulspause_value_changed);
 						pulspausechanged = true;
@@ -391,8 +391,8 @@ namespace astatine {
 					label_Pulspause.Text =
 						Mono.Unix.Catalog.GetString ("Pulspause [µs]");
 					// Freq/Pause
-					Frequenz_min = mySchnittstelle.getValue (207u);
-					Frequenz_max = mySchnittstelle.getValue (208u);
+					Frequenz_min = mySchnittstelle.getValue (parameter.MINFREQUENCY);
+					Frequenz_max = mySchnittstelle.getValue (parameter.MAXFREQUENCY);
 					lock (eventLock) {
 						spinbutton_Pulsfrequenz.ValueChanged -= new System.EventHandler (on_Pulsfrequenz_value_changed);
 						pulsfrequenzchanged = true;
@@ -541,8 +541,8 @@ namespace astatine {
 						// The code is written to register 13, and the granted mode is read back
 						// from the same register; the GUI follows the device's answer, not the
 						// code typed in.
-						mySchnittstelle.putValue (13u, ref code);
-						Usermodus = (uint)mySchnittstelle.getValue (13u);
+						mySchnittstelle.putValue (parameter.CODE, ref code);
+						Usermodus = (uint)mySchnittstelle.getValue (parameter.CODE);
 					}
 					catch (Exception e) {
 						Meldung (Mono.Unix.Catalog.GetString ("Code Wechsel: ") + e.Message);
@@ -565,7 +565,7 @@ namespace astatine {
 				try {
 					// This is a fire-and-forget command with value 0; only a false return is
 					// reported, because no reply is awaited.
-					if (mySchnittstelle.putValueNoAnswer (14u, 0) == false)
+					if (mySchnittstelle.putValueNoAnswer (parameter.FRAM, 0) == false)
 						Meldung (Mono.Unix.Catalog.GetString ("FRAM speichern fehlgeschlagen"));
 				}
 				catch (Exception e) {
@@ -676,12 +676,12 @@ namespace astatine {
 					// error can take the device a long time, for example with a shutter problem.
 					getValueTimer.Stop ();
 					mySchnittstelle.readTimeout = 10000;
-					mySchnittstelle.putValue (10u, ref value);
+					mySchnittstelle.putValue (parameter.ERROR, ref value);
 					// Warten bis Gerät anwortet. recht lange. Z.B. Shutterproblem
 					for (int i = 0; i < 10; i++) {
 						try {
 							System.Threading.Thread.Sleep (100);
-							value = mySchnittstelle.getValue (10u);
+							value = mySchnittstelle.getValue (parameter.ERROR);
 							i = 10;
 						}
 						catch (Exception) {
@@ -689,7 +689,7 @@ namespace astatine {
 					}
 					// This final read runs even when all ten tries failed; if it throws, the catch
 					// reports the error and finally still restores the timeout and the timer.
-					value = mySchnittstelle.getValue (10u);
+					value = mySchnittstelle.getValue (parameter.ERROR);
 					String errortext = String.Empty;
 					// Error codes are floating point; anything below 0.5 counts as no error.
 					if (value < 0.5) {
@@ -733,7 +733,7 @@ namespace astatine {
 				if (mySchnittstelle != null) {
 					// putValue takes the value by ref; on failure the value now holds what the
 					// device reports, and the button is set back to match it.
-					if (!mySchnittstelle.putValue (1u, ref value)) {
+					if (!mySchnittstelle.putValue (parameter.LASERON, ref value)) {
 						//Zurueck setzen
 						if (value > 0.5) {
 							laserbutton.Label = LaserAusText;
@@ -762,7 +762,7 @@ namespace astatine {
 					// The GUI is rebuilt only after the device accepts the mode. On refusal the
 					// combo jumps to the mode the device reports, or, if that mode is unknown, it
 					// stays where it is and shows a message.
-					if (mySchnittstelle.putValue (2u, ref value)) {
+					if (mySchnittstelle.putValue (parameter.MODE, ref value)) {
 						// nur im Erfolgsfall einsetzen (ggf. muss er neu angezeigt werden.
 						BetriebsmodusGUIEinstellungen ((int)value);
 					}
@@ -795,7 +795,7 @@ namespace astatine {
 					value = spin.Value;
 					// On refusal the spin button shows the value the device reports back through
 					// the ref argument.
-					if (!mySchnittstelle.putValue (3u, ref value))
+					if (!mySchnittstelle.putValue (parameter.NOMCURRENT, ref value))
 						spin.Value = value;
 				}
 				catch (Exception e) {
@@ -818,7 +818,7 @@ namespace astatine {
 				double value = 0;
 				try {
 					value = spin.Value;
-					if (!mySchnittstelle.putValue (15u, ref value))
+					if (!mySchnittstelle.putValue (parameter.VORPULSSTROM, ref value))
 						spin.Value = value;
 				}
 				catch (Exception e) {
@@ -836,7 +836,7 @@ namespace astatine {
 				double value = 0;
 				try {
 					value = spin.Value;
-					if (!mySchnittstelle.putValue (16u, ref value))
+					if (!mySchnittstelle.putValue (parameter.VORPULSDAUER, ref value))
 						spin.Value = value;
 				}
 				catch (Exception e) {
@@ -854,7 +854,7 @@ namespace astatine {
 				double value = 0;
 				try {
 					value = spin.Value;
-					if (!mySchnittstelle.putValue (9u, ref value))
+					if (!mySchnittstelle.putValue (parameter.LIMITPULSE, ref value))
 						spin.Value = value;
 				}
 				catch (Exception e) {
@@ -876,7 +876,7 @@ namespace astatine {
 					// A new pulse duration lowers the Pockels start minimum to -Pulsdauer, so the
 					// start may lie up to one full pulse before the pulse; for example a duration
 					// of 200 µs allows a start of -200.
-					if (mySchnittstelle.putValue (5u, ref value)) {
+					if (mySchnittstelle.putValue (parameter.PULSEDURATION, ref value)) {
 					double temp_min, temp_max;
 					spinbutton_Pockeltimestart.GetRange (out temp_min, out temp_max);
 					lock (eventLock) {
@@ -908,7 +908,7 @@ namespace astatine {
 				double value = 0;
 				try {
 					value = spin.Value;
-					if (!mySchnittstelle.putValue (4u, ref value))
+					if (!mySchnittstelle.putValue (parameter.BIASCURRENT, ref value))
 						spin.Value = value;
 				}
 				catch (Exception e) {
@@ -926,7 +926,7 @@ namespace astatine {
 				double value = 0;
 				try {
 					value = spin.Value;
-					if (!mySchnittstelle.putValue (60u, ref value))
+					if (!mySchnittstelle.putValue (parameter.BURSTANZAHL, ref value))
 						spin.Value = value;
 				}
 				catch (Exception e) {
@@ -944,7 +944,7 @@ namespace astatine {
 				double value = 0;
 				try {
 					value = spin.Value;
-					if (!mySchnittstelle.putValue (8u, ref value))
+					if (!mySchnittstelle.putValue (parameter.LIMITCW, ref value))
 						spin.Value = value;
 				}
 				catch (Exception e) {
@@ -964,7 +964,7 @@ namespace astatine {
 				double value = 0;
 				try {
 					value = spin.Value;
-					if (mySchnittstelle.putValue (6u, ref value)) {
+					if (mySchnittstelle.putValue (parameter.PULSEPAUSE, ref value)) {
 						double temp_min, temp_max;
 						spinbutton_Pockeltimestart.GetRange (out temp_min, out temp_max);
 						// Pockels start can run at most to Pulspause - hold, and never past
@@ -1017,7 +1017,7 @@ namespace astatine {
 				double value = 0;
 				try {
 					value = spin.Value;
-					if (!mySchnittstelle.putValue (7u, ref value)) {
+					if (!mySchnittstelle.putValue (parameter.PULSEFREQUENCY, ref value)) {
 						spin.Value = value;
 					}
 				}
@@ -1049,7 +1049,7 @@ namespace astatine {
 					// On refusal the radio buttons follow the value the device reports and the
 					// spin buttons are set to match; this runs with the handler still attached,
 					// so the change triggers this handler again.
-					if (!mySchnittstelle.putValue (12u, ref zero_one)) {
+					if (!mySchnittstelle.putValue (parameter.FREQORPP, ref zero_one)) {
 						if (zero_one < 0.5)
 							radio.Active = true;
 						else
@@ -1075,7 +1075,7 @@ namespace astatine {
 			double value = box.Active;
 			if (mySchnittstelle != null) {
 				try {
-					if (!mySchnittstelle.putValue (100u, ref value)) {
+					if (!mySchnittstelle.putValue (parameter.CURRENTINTEXT, ref value)) {
 						int val = (int)value;
 						if (val == 1 || val == 0) {
 							box.Active = val;
@@ -1100,7 +1100,7 @@ namespace astatine {
 			double value = box.Active;
 			if (mySchnittstelle != null) {
 				try {
-					if (!mySchnittstelle.putValue (102u, ref value)) {
+					if (!mySchnittstelle.putValue (parameter.TRIGGERMODE, ref value)) {
 						int val = (int) value;
 						if (val == 1 || val == 0) {
 							box.Active = val;
@@ -1125,7 +1125,7 @@ namespace astatine {
 			double value = box.Active;
 			if (mySchnittstelle != null) {
 				try {
-					if (!mySchnittstelle.putValue (103u, ref value)) {
+					if (!mySchnittstelle.putValue (parameter.TRIGGERSLOPE, ref value)) {
 						int val = (int)value;
 						if (val == 1 || val == 0)
 							box.Active = val;
@@ -1149,7 +1149,7 @@ namespace astatine {
 			double value = box.Active;
 			if (mySchnittstelle != null) {
 				try {
-					if (!mySchnittstelle.putValue (123u, ref value)) {
+					if (!mySchnittstelle.putValue (parameter.DELAYFLANKE, ref value)) {
 						int val = (int)value;
 						if (val == 1 || val == 0)
 							box.Active = val;
@@ -1175,7 +1175,7 @@ namespace astatine {
 				// of 25 µs; for example 250 µs sends 10. The read-back is multiplied by 25 again.
 				double value = spin.Value / 25;
 				try {
-					if (!mySchnittstelle.putValue (104u, ref value)) {
+					if (!mySchnittstelle.putValue (parameter.PULSEDELAY, ref value)) {
 						spin.Value = value * 25;
 					}
 				}
@@ -1191,7 +1191,7 @@ namespace astatine {
 			if (spin.HasFocus && mySchnittstelle != null) {
 				double value = spin.Value;
 				try {
-					if (!mySchnittstelle.putValue (17u, ref value))
+					if (!mySchnittstelle.putValue (parameter.SOFTSTART_STARTSTROM, ref value))
 						spin.Value = value;
 				}
 				catch (Exception e) {
@@ -1208,7 +1208,7 @@ namespace astatine {
 			if (spin.HasFocus && mySchnittstelle != null) {
 				double value = spin.Value;
 				try {
-					if (!mySchnittstelle.putValue (18u, ref value))
+					if (!mySchnittstelle.putValue (parameter.SOFTSTART_INKREMENT, ref value))
 						spin.Value = value;
 				}
 				catch (Exception e) {
@@ -1225,7 +1225,7 @@ namespace astatine {
 			if (spin.HasFocus && mySchnittstelle != null) {
 				double value = spin.Value;
 				try {
-					if (mySchnittstelle.putValue (111u, ref value)) {
+					if (mySchnittstelle.putValue (parameter.POCKELTIMESTART, ref value)) {
 						double temp_min, temp_max;
 						spinbutton_Pockeltimehold.GetRange (out temp_min, out temp_max);
 						temp_max = spinbutton_Pulspause.Value - value;
@@ -1258,7 +1258,7 @@ namespace astatine {
 			if (spin.HasFocus && mySchnittstelle != null) {
 				double value = spin.Value;
 				try {
-					if (mySchnittstelle.putValue (112u, ref value)) {
+					if (mySchnittstelle.putValue (parameter.POCKELTIMEHOLD, ref value)) {
 						double temp_min, temp_max;
 						spinbutton_Pockeltimestart.GetRange (out temp_min, out temp_max);
 						temp_max = spinbutton_Pulspause.Value - value;
@@ -1291,7 +1291,7 @@ namespace astatine {
 			if (checkbutton.HasFocus && mySchnittstelle != null) {
 				try {
 					double value = (checkbutton.Active) ? 1 : 0;
-					if (!mySchnittstelle.putValue (113u, ref value)) {
+					if (!mySchnittstelle.putValue (parameter.POCKELINVERT, ref value)) {
 						checkbutton.Active = (value>0.5) ? true : false;
 					}
 				}
@@ -1309,7 +1309,7 @@ namespace astatine {
 					// The register is inverted: 0 means soft start is on and 1 means it is off, so
 					// the check box sends the negation.
 					double value = (check.Active) ? 0 : 1;
-					if (!mySchnittstelle.putValue (19u, ref value)) {
+					if (!mySchnittstelle.putValue (parameter.SOFTSTART, ref value)) {
 						check.Active = (value<0.5) ? true : false;
 					}
 				}
@@ -1325,7 +1325,7 @@ namespace astatine {
 			if (spin.HasFocus && mySchnittstelle != null) {
 				double value = spin.Value;
 				try {
-					if (!mySchnittstelle.putValue (107u, ref value))
+					if (!mySchnittstelle.putValue (parameter.TIMEWATCHDOG, ref value))
 						spin.Value = value;
 				}
 				catch (Exception e) {
@@ -1341,7 +1341,7 @@ namespace astatine {
 			if (check.HasFocus && mySchnittstelle != null) {
 				try {
 					double value = (check.Active) ? 1 : 0;
-					if (!mySchnittstelle.putValue (101u, ref value)) {
+					if (!mySchnittstelle.putValue (parameter.SHUTTERENA, ref value)) {
 						check.Active =
 								(value > 0.5) ? true : false;
 					}
@@ -1366,7 +1366,7 @@ namespace astatine {
 						if (checkbutton_Gating.Active) {
 							double temp = 0;
 							try {
-								mySchnittstelle.putValue (110u, ref temp);
+								mySchnittstelle.putValue (parameter.GATING, ref temp);
 								lock (eventLock) {
 									checkbutton_Gating.Toggled -= new System.EventHandler (on_checkbutton_Gating_toggled);
 									gatingchanged = true;
@@ -1390,7 +1390,7 @@ namespace astatine {
 								double temp = 0;
 								gatingchanged = false;
 								try {
-									mySchnittstelle.putValue (115u, ref temp);
+									mySchnittstelle.putValue (parameter.GATING2, ref temp);
 									lock (eventLock) {
 										checkbutton_Gating2.Toggled -= new System.EventHandler (on_checkbutton_Gating2_toggled);
 										gatingchanged = true;
@@ -1409,7 +1409,7 @@ namespace astatine {
 								double temp = 0;
 								gatingchanged = false;
 								try {
-									mySchnittstelle.putValue (119u, ref temp);
+									mySchnittstelle.putValue (parameter.GATING3, ref temp);
 									lock (eventLock) {
 										checkbutton_Gating3.Toggled -= new System.EventHandler (on_checkbutton_Gating3_toggled);
 										gatingchanged = true;
@@ -1426,7 +1426,7 @@ namespace astatine {
 							}
 						}
 					}
-					if (!mySchnittstelle.putValue (108u, ref value)) {
+					if (!mySchnittstelle.putValue (parameter.LASEREXTON, ref value)) {
 						check.Active = (value > 0.5) ? true : false;
 					}
 				}
@@ -1449,7 +1449,7 @@ namespace astatine {
 						if (checkbutton_LaserExtern.Active) {
 							double temp = 0;
 							try {
-								mySchnittstelle.putValue (108u, ref temp);
+								mySchnittstelle.putValue (parameter.LASEREXTON, ref temp);
 								lock (eventLock) {
 									checkbutton_LaserExtern.Toggled -= new System.EventHandler (on_checkbutton_LaserExtern_toggled);
 									externchanged = true;
@@ -1465,7 +1465,7 @@ namespace astatine {
 							}
 						}
 					}
-					if (!mySchnittstelle.putValue (110u, ref value)) {
+					if (!mySchnittstelle.putValue (parameter.GATING, ref value)) {
 						check.Active = (value > 0.5) ? true : false;
 					}
 				}
@@ -1481,7 +1481,7 @@ namespace astatine {
 			if (check.HasFocus && mySchnittstelle != null) {
 				try {
 					double value = (check.Active) ? 1 : 0;
-					if (!mySchnittstelle.putValue (132u, ref value)) {
+					if (!mySchnittstelle.putValue (parameter.ERRORWATCHDOG, ref value)) {
 						check.Active = (value > 0.5) ? true : false;
 					}
 				}
@@ -1497,7 +1497,7 @@ namespace astatine {
 			if (check.HasFocus && mySchnittstelle != null) {
 				try {
 					double value = (check.Active) ? 1 : 0;
-					if (!mySchnittstelle.putValue (130u, ref value)) {
+					if (!mySchnittstelle.putValue (parameter.ERRORSHUTTER, ref value)) {
 						check.Active = (value > 0.5) ? true : false;
 					}
 				}
@@ -1518,7 +1518,7 @@ namespace astatine {
 						if (checkbutton_LaserExtern.Active) {
 							double temp = 0;
 							try {
-								mySchnittstelle.putValue (108u, ref temp);
+								mySchnittstelle.putValue (parameter.LASEREXTON, ref temp);
 								lock (eventLock) {
 									checkbutton_LaserExtern.Toggled -= new System.EventHandler (on_checkbutton_LaserExtern_toggled);
 									externchanged = true;
@@ -1534,7 +1534,7 @@ namespace astatine {
 							}
 						}
 					}
-					if (!mySchnittstelle.putValue (115u, ref value)) {
+					if (!mySchnittstelle.putValue (parameter.GATING2, ref value)) {
 						check.Active = (value > 0.5) ? true : false;
 					}
 				}
@@ -1551,7 +1551,7 @@ namespace astatine {
 			if (spin.HasFocus && mySchnittstelle != null) {
 				double value = spin.Value;
 				try {
-					if (mySchnittstelle.putValue (116u, ref value)) {
+					if (mySchnittstelle.putValue (parameter.POCKELTIMESTART2, ref value)) {
 						double temp_min, temp_max;
 						spinbutton_Pockeltimehold2.GetRange (out temp_min, out temp_max);
 						temp_max = spinbutton_Pulspause.Value - value;
@@ -1584,7 +1584,7 @@ namespace astatine {
 			if (spin.HasFocus && mySchnittstelle != null) {
 				double value = spin.Value;
 				try {
-					if (mySchnittstelle.putValue (117u, ref value)) {
+					if (mySchnittstelle.putValue (parameter.POCKELTIMEHOLD2, ref value)) {
 						double temp_min, temp_max;
 						spinbutton_Pockeltimestart2.GetRange (out temp_min, out temp_max);
 						temp_max = spinbutton_Pulspause.Value - value;
@@ -1617,7 +1617,7 @@ namespace astatine {
 			if (check.HasFocus && mySchnittstelle != null) {
 				try {
 					double value = (check.Active) ? 1 : 0;
-					if (!mySchnittstelle.putValue (118u, ref value)) {
+					if (!mySchnittstelle.putValue (parameter.POCKELINVERT2, ref value)) {
 						check.Active =
 								(value > 0.5) ? true : false;
 					}
@@ -1639,7 +1639,7 @@ namespace astatine {
 						if (checkbutton_LaserExtern.Active) {
 							double temp = 0;
 							try {
-								mySchnittstelle.putValue (108u, ref temp);
+								mySchnittstelle.putValue (parameter.LASEREXTON, ref temp);
 								lock (eventLock) {
 									checkbutton_LaserExtern.Toggled -= new System.EventHandler (on_checkbutton_LaserExtern_toggled);
 									externchanged = true;
@@ -1655,7 +1655,7 @@ namespace astatine {
 							}
 						}
 					}
-					if (!mySchnittstelle.putValue (119u, ref value)) {
+					if (!mySchnittstelle.putValue (parameter.GATING3, ref value)) {
 						check.Active = (value > 0.5) ? true : false;
 					}
 				}
@@ -1672,7 +1672,7 @@ namespace astatine {
 			if (spin.HasFocus && mySchnittstelle != null) {
 				double value = spin.Value;
 				try {
-					if (mySchnittstelle.putValue (120u, ref value)) {
+					if (mySchnittstelle.putValue (parameter.POCKELTIMESTART3, ref value)) {
 						double temp_min, temp_max;
 						spinbutton_Pockeltimehold3.GetRange (out temp_min, out temp_max);
 						temp_max = spinbutton_Pulspause.Value - value;
@@ -1705,7 +1705,7 @@ namespace astatine {
 			if (spin.HasFocus && mySchnittstelle != null) {
 				double value = spin.Value;
 				try {
-					if (mySchnittstelle.putValue (121u, ref value)) {
+					if (mySchnittstelle.putValue (parameter.POCKELTIMEHOLD3, ref value)) {
 						double temp_min, temp_max;
 						spinbutton_Pockeltimestart3.GetRange (out temp_min, out temp_max);
 						temp_max = spinbutton_Pulspause.Value - value;
@@ -1738,7 +1738,7 @@ namespace astatine {
 			if (check.HasFocus && mySchnittstelle != null) {
 				try {
 					double value = (check.Active) ? 1 : 0;
-					if (!mySchnittstelle.putValue (122u, ref value)) {
+					if (!mySchnittstelle.putValue (parameter.POCKELINVERT3, ref value)) {
 						check.Active = (value > 0.5) ? true : false;
 					}
 				}
@@ -1754,7 +1754,7 @@ namespace astatine {
 			if (mySchnittstelle != null && spin.HasFocus) {
 				double value = spin.Value;
 				try {
-					if (!mySchnittstelle.putValue (150u, ref value)) {
+					if (!mySchnittstelle.putValue (parameter.CANIDSEND, ref value)) {
 						spin.Value = value;
 					}
 				}
@@ -1772,7 +1772,7 @@ namespace astatine {
 			if (mySchnittstelle != null && spin.HasFocus) {
 				double value = spin.Value;
 				try {
-					if (!mySchnittstelle.putValue (151u, ref value)) {
+					if (!mySchnittstelle.putValue (parameter.CANIDRECEIVE, ref value)) {
 						spin.Value = value;
 					}
 				}
@@ -1790,7 +1790,7 @@ namespace astatine {
 			if (mySchnittstelle != null && spin.HasFocus) {
 				double value = spin.Value;
 				try {
-					if (!mySchnittstelle.putValue (152u, ref value)) {
+					if (!mySchnittstelle.putValue (parameter.CANIDBROADCAST, ref value)) {
 						spin.Value = value;
 					}
 				}
@@ -1812,7 +1812,7 @@ namespace astatine {
 			double value = Schnittstelle.CANSpeedValues[box.Active];
 			if (mySchnittstelle != null) {
 				try {
-					if (!mySchnittstelle.putValue (153u, ref value)) {
+					if (!mySchnittstelle.putValue (parameter.CANSPEED, ref value)) {
 						int index = Array.IndexOf (Schnittstelle.CANSpeedValues, value);
 						if (index >= 0)
 							box.Active = index;
@@ -1842,7 +1842,7 @@ namespace astatine {
 					if (VerbindungsTyp == Schnittstelle.SchnittstellenTyp.RS232) {
 						getValueTimer.Stop ();
 						ConnectGUIEinstellungen (false, Mono.Unix.Catalog.GetString ("Nicht verbunden."));
-						if (mySchnittstelle.putValue (154u, ref value)) {
+						if (mySchnittstelle.putValue (parameter.SERIALSPEED, ref value)) {
 							mySchnittstelle.Close ();
 							mySchnittstelle = new Schnittstelle (Schnittstelle.SchnittstellenTyp.RS232,
 								VerbindungsName, (int)value);
@@ -1861,7 +1861,7 @@ namespace astatine {
 						getValueTimer.Start ();
 						ConnectGUIEinstellungen (true, Mono.Unix.Catalog.GetString ("Verbunden."));
 					} else {
-						if (!mySchnittstelle.putValue (154u, ref value)) {
+						if (!mySchnittstelle.putValue (parameter.SERIALSPEED, ref value)) {
 							index = Array.IndexOf (Schnittstelle.SerielleGeschwindigkeiten, (int)value);
 							if (index >= 0)
 								box.Active = index;
@@ -2122,7 +2122,7 @@ namespace astatine {
 			bool change = false;
 
 			try {
-				int betr = (int)mySchnittstelle.getValue (2u);
+				int betr = (int)mySchnittstelle.getValue (parameter.MODE);
 				// welcher combobox index gehoert dazu?
 				int index = Array.BinarySearch (Betriebsmodi, betr);
 				if (index < 0) {
@@ -2150,7 +2150,7 @@ namespace astatine {
 		{
 			bool change = false;
 			try {
-				double value = mySchnittstelle.getValue (3u);
+				double value = mySchnittstelle.getValue (parameter.NOMCURRENT);
 				// Exact comparison of doubles; any difference in the reading rewrites the widget,
 				// and with the handler detached it is not echoed to the device.
 				if (spinbutton_Sollstrom.Value != value) {
@@ -2172,7 +2172,7 @@ namespace astatine {
 		{
 			bool change = false;
 			try {
-				double value = mySchnittstelle.getValue (15u);
+				double value = mySchnittstelle.getValue (parameter.VORPULSSTROM);
 				if (spinbutton_Vorpulsstrom.Value != value) {
 					lock (eventLock) {
 						spinbutton_Vorpulsstrom.ValueChanged -= new System.EventHandler (on_spinbutton_Vorpulsstrom_value_changed);
@@ -2192,7 +2192,7 @@ namespace astatine {
 		{
 			bool change = false;
 			try {
-				double value = mySchnittstelle.getValue (16u);
+				double value = mySchnittstelle.getValue (parameter.VORPULSDAUER);
 				if (spinbutton_Vorpulsdauer.Value != value) {
 					lock (eventLock) {
 						spinbutton_Vorpulsdauer.ValueChanged -= new System.EventHandler (on_spinbutton_Vorpulsdauer_value_changed);
@@ -2213,7 +2213,7 @@ namespace astatine {
 			bool changed = false;
 			bool grenzstromchanged = false;
 			try {
-				value = mySchnittstelle.getValue (9u);
+				value = mySchnittstelle.getValue (parameter.LIMITPULSE);
 				if (value != spinbutton_GrenzstromPuls.Value) {
 					lock (eventLock) {
 						spinbutton_GrenzstromPuls.ValueChanged -= new System.EventHandler (on_GrenzstromPuls_value_changed);
@@ -2248,7 +2248,7 @@ namespace astatine {
 			bool bewerten = false;
 			bool pockelstartchanged = false;
 			try {
-				value = mySchnittstelle.getValue (5u);
+				value = mySchnittstelle.getValue (parameter.PULSEDURATION);
 				if (value != spinbutton_Pulsdauer.Value) {
 					lock (eventLock) {
 						spinbutton_Pulsdauer.ValueChanged -= new System.EventHandler (on_Pulsdauer_value_changed);
@@ -2278,7 +2278,7 @@ namespace astatine {
 			double value;
 			bool changed = false;
 			try {
-				value = mySchnittstelle.getValue (4u);
+				value = mySchnittstelle.getValue (parameter.BIASCURRENT);
 				if (value != spinbutton_Biasstrom.Value) {
 					lock (eventLock) {
 						spinbutton_Biasstrom.ValueChanged -= new System.EventHandler (on_Biasstrom_value_changed);
@@ -2299,7 +2299,7 @@ namespace astatine {
 			double value;
 			bool changed = false;
 			try {
-				value = mySchnittstelle.getValue (60u);
+				value = mySchnittstelle.getValue (parameter.BURSTANZAHL);
 				if (value != spinbutton_Burstanzahl.Value) {
 					lock (eventLock) {
 						spinbutton_Burstanzahl.ValueChanged -= new System.EventHandler (on_Burstanzahl_value_changed);
@@ -2320,7 +2320,7 @@ namespace astatine {
 			bool grenzstromchanged = false;
 			bool changed = false;
 			try {
-				value = mySchnittstelle.getValue (8u);
+				value = mySchnittstelle.getValue (parameter.LIMITCW);
 				if (value != spinbutton_GrenzstromCW.Value) {
 					lock (eventLock) {
 						spinbutton_GrenzstromCW.ValueChanged -= new System.EventHandler (on_GrenzstromCW_value_changed);
@@ -2357,7 +2357,7 @@ namespace astatine {
 			bool pockelstartchanged = false;
 			bool pockelholdchanged = false;
 			try {
-				value = mySchnittstelle.getValue (6u);
+				value = mySchnittstelle.getValue (parameter.PULSEPAUSE);
 				if (value != spinbutton_Pulspause.Value) {
 					lock (eventLock) {
 						spinbutton_Pulspause.ValueChanged -= new System.EventHandler (on_Pulspause_value_changed);
@@ -2403,7 +2403,7 @@ namespace astatine {
 			double value;
 			bool changed = false;
 			try {
-				value = mySchnittstelle.getValue (7u);
+				value = mySchnittstelle.getValue (parameter.PULSEFREQUENCY);
 				if (value != spinbutton_Pulsfrequenz.Value) {
 					lock (eventLock) {
 						spinbutton_Pulsfrequenz.ValueChanged -= new System.EventHandler (on_Pulsfrequenz_value_changed);
@@ -2422,7 +2422,7 @@ namespace astatine {
 		{
 			bool changed = false;
 			try {
-				double value = mySchnittstelle.getValue (12u);
+				double value = mySchnittstelle.getValue (parameter.FREQORPP);
 				bool activ = radiobutton_Pulspause.Active;
 				// Value 0 means pulse pause. The radio button is changed only when the device and
 				// the GUI disagree; the sensitivity uses the state from before the change, which
@@ -2450,7 +2450,7 @@ namespace astatine {
 		{
 			bool changed = false;
 			try {
-				double value = mySchnittstelle.getValue (1u);
+				double value = mySchnittstelle.getValue (parameter.LASERON);
 				if ((value > 0.5) != LaserAnAus.Active) {
 					lock (eventLock) {
 						LaserAnAus.Toggled -= new System.EventHandler (OnLaserToggle);
@@ -2478,7 +2478,7 @@ namespace astatine {
 		{
 			// Unlike the other readers this one has no try; a read error goes straight to
 			// holeIndex's handlers.
-			double value = mySchnittstelle.getValue (10u);
+			double value = mySchnittstelle.getValue (parameter.ERROR);
 			String error_description = String.Empty;
 			if (value < 0.5) {
 				// The error fields are cleared only when something is shown, so the text does not
@@ -2497,7 +2497,7 @@ namespace astatine {
 		// Usermodus holen und einstellen
 		private void holeUsermodus ()
 		{
-			uint user = (uint)mySchnittstelle.getValue (13u);
+			uint user = (uint)mySchnittstelle.getValue (parameter.CODE);
 			if (user != Usermodus) {
 				Usermodus = user;
 				UsermodusGUIEinstellungen (Usermodus);
@@ -2507,34 +2507,34 @@ namespace astatine {
 		// Laserlaufzeit in Minuten abfragen
 		private void holeBetriebszeitMinuten ()
 		{
-			BetriebszeitMinuten = (uint)mySchnittstelle.getValue (41u);
+			BetriebszeitMinuten = (uint)mySchnittstelle.getValue (parameter.MINUTEONTIME);
 			entry_Betriebszeit.Text = LaufZeit (BetriebszeitStunden, BetriebszeitMinuten);
 		}
 
 		// Laserlaufzeit in Stunden abfragen
 		private void holeBetriebszeitStunden ()
 		{
-			BetriebszeitStunden = (uint)mySchnittstelle.getValue (42u);
+			BetriebszeitStunden = (uint)mySchnittstelle.getValue (parameter.HOURONTIME);
 			entry_Betriebszeit.Text = LaufZeit (BetriebszeitStunden, BetriebszeitMinuten);
 		}
 
 		// Betriebszeit Minuten
 		private void holeLaseranzeitMinuten ()
 		{
-			LaserAnMinuten = (uint)mySchnittstelle.getValue (39u);
+			LaserAnMinuten = (uint)mySchnittstelle.getValue (parameter.MINUTELASERON);
 			entry_Laseranzeit.Text = LaufZeit (LaserAnStunden, LaserAnMinuten);
 		}
 
 		// Betriebszeit Stunden
 		private void holeLaseranzeitStunden ()
 		{
-			LaserAnStunden = (uint)mySchnittstelle.getValue (40u);
+			LaserAnStunden = (uint)mySchnittstelle.getValue (parameter.HOURLASERON);
 			entry_Laseranzeit.Text = LaufZeit (LaserAnStunden, LaserAnMinuten);
 		}
 
 		private void holeIststrom ()
 		{
-			double value = mySchnittstelle.getValue (30u);
+			double value = mySchnittstelle.getValue (parameter.ACTCURRENT);
 			entry_Iststrom.Text = value.ToString ("#0.0##");
 			// Electrical power is voltage times current, using the last displayed voltage; for
 			// example 12.5 A and 2.0 V give 25.0 W. An empty field counts as 0. The text is parsed
@@ -2551,7 +2551,7 @@ namespace astatine {
 
 		private void holeLastspannung ()
 		{
-			double value = mySchnittstelle.getValue (31u);
+			double value = mySchnittstelle.getValue (parameter.ACTVOLTAGE);
 			entry_Lastspannung.Text = value.ToString ("#0.0##");
 			string iststrom_text = entry_Iststrom.Text.Trim ();
 			double istwert;
@@ -2565,17 +2565,17 @@ namespace astatine {
 
 		private void holeReglerTemperatur ()
 		{
-			entry_ReglerTemperatur.Text = mySchnittstelle.getValue (35u).ToString ("#0.0");
+			entry_ReglerTemperatur.Text = mySchnittstelle.getValue (parameter.ACTRULERTEMP).ToString ("#0.0");
 		}
 
 		private void holeAnalog1 ()
 		{
-			entry_Analog1.Text = mySchnittstelle.getValue (46u).ToString ("#0.0#");
+			entry_Analog1.Text = mySchnittstelle.getValue (parameter.IOINTERN4).ToString ("#0.0#");
 		}
 
 		private void holeAnalog2 ()
 		{
-			entry_Analog2.Text = mySchnittstelle.getValue (45u).ToString ("#0.0#");
+			entry_Analog2.Text = mySchnittstelle.getValue (parameter.IOINTERN3).ToString ("#0.0#");
 		}
 
 		/* Diagnosewerte */
@@ -2584,49 +2584,49 @@ namespace astatine {
 			// Diagnostic readers read only while the table is visible, so even when the index is
 			// not skipped they cause no bus traffic when hidden.
 			if (table_Diagnose.Visible) {
-				entry_Verlustleistung.Text = mySchnittstelle.getValue (34u).ToString ("#0.0#");
+				entry_Verlustleistung.Text = mySchnittstelle.getValue (parameter.ACTLOSS).ToString ("#0.0#");
 			}
 		}
 
 		private void holeVicorspannung ()
 		{
 			if (table_Diagnose.Visible) {
-				entry_Vicorspannung.Text = mySchnittstelle.getValue (32u).ToString ("#0.0##");
+				entry_Vicorspannung.Text = mySchnittstelle.getValue (parameter.ACTDCDC).ToString ("#0.0##");
 			}
 		}
 
 		private void holeVicortemperatur ()
 		{
 			if (table_Diagnose.Visible) {
-				entry_Vicortemperatur.Text = mySchnittstelle.getValue (36u).ToString ("#0.0");
+				entry_Vicortemperatur.Text = mySchnittstelle.getValue (parameter.ACTDCDCTEMP).ToString ("#0.0");
 			}
 		}
 
 		private void holeDrainspannung ()
 		{
 			if (table_Diagnose.Visible) {
-				entry_Drainspannung.Text = mySchnittstelle.getValue (33u).ToString ("#0.0##");
+				entry_Drainspannung.Text = mySchnittstelle.getValue (parameter.ACTDRAIN).ToString ("#0.0##");
 			}
 		}
 
 		private void holeMessung12V ()
 		{
 			if (table_Diagnose.Visible) {
-				entry_Messung12V.Text = mySchnittstelle.getValue (37u).ToString ("#0.0#");
+				entry_Messung12V.Text = mySchnittstelle.getValue (parameter.ACT12V).ToString ("#0.0#");
 			}
 		}
 
 		private void holeMessungNeg12V ()
 		{
 			if (table_Diagnose.Visible) {
-				entry_MessungNeg12V.Text = mySchnittstelle.getValue (38u).ToString ("#0.0#");
+				entry_MessungNeg12V.Text = mySchnittstelle.getValue (parameter.ACTMINUS12V).ToString ("#0.0#");
 			}
 		}
 
 		private void holeServiceaufrufe ()
 		{
 			if (table_Diagnose.Visible) {
-				entry_Serviceaufrufe.Text = mySchnittstelle.getValue (114u).ToString ("#0");
+				entry_Serviceaufrufe.Text = mySchnittstelle.getValue (parameter.SERVICECOUNT).ToString ("#0");
 			}
 		}
 
@@ -2636,7 +2636,7 @@ namespace astatine {
 			int zero_one;
 			bool changed = false;
 			try {
-				zero_one = (int)mySchnittstelle.getValue (100u);
+				zero_one = (int)mySchnittstelle.getValue (parameter.CURRENTINTEXT);
 				if (zero_one != combobox_VorgabeStrom.Active) {
 					if (zero_one == 0 || zero_one == 1) {
 						lock (eventLock) {
@@ -2660,7 +2660,7 @@ namespace astatine {
 			int zero_one;
 			bool changed = false;
 			try {
-				zero_one = (int)mySchnittstelle.getValue (102u);
+				zero_one = (int)mySchnittstelle.getValue (parameter.TRIGGERMODE);
 				if (zero_one != combobox_TriggerModus.Active) {
 					if (zero_one == 0 || zero_one == 1) {
 						lock (eventLock) {
@@ -2685,7 +2685,7 @@ namespace astatine {
 			int zero_one;
 			bool changed = false;
 			try {
-				zero_one = (int)mySchnittstelle.getValue (103u);
+				zero_one = (int)mySchnittstelle.getValue (parameter.TRIGGERSLOPE);
 				if (zero_one != combobox_Triggerflanke.Active) {
 					if (zero_one == 0 || zero_one == 1) {
 						lock (eventLock) {
@@ -2709,7 +2709,7 @@ namespace astatine {
 			int zero_one;
 			bool changed = false;
 			try {
-				zero_one = (int)mySchnittstelle.getValue (123u);
+				zero_one = (int)mySchnittstelle.getValue (parameter.DELAYFLANKE);
 				if (zero_one != combobox_Delayflanke.Active) {
 					if (zero_one == 0 || zero_one == 1) {
 						lock (eventLock) {
@@ -2734,7 +2734,7 @@ namespace astatine {
 			double value;
 			bool changed = false;
 			try {
-				value = mySchnittstelle.getValue (104u) * 25;
+				value = mySchnittstelle.getValue (parameter.PULSEDELAY) * 25;
 				if (value != spinbutton_TriggerPulsverzoegerung.Value) {
 					lock (eventLock) {
 						spinbutton_TriggerPulsverzoegerung.ValueChanged -= new System.EventHandler(on_spinbutton_TriggerPulsverzoegerung_value_changed);
@@ -2754,7 +2754,7 @@ namespace astatine {
 			double value;
 			bool changed = false;
 			try {
-				value = mySchnittstelle.getValue (17u);
+				value = mySchnittstelle.getValue (parameter.SOFTSTART_STARTSTROM);
 				if (value != spinbutton_Softstart_Startstrom.Value) {
 					lock (eventLock) {
 						spinbutton_Softstart_Startstrom.ValueChanged -= new System.EventHandler (on_spinbutton_Softstart_Startstrom_value_changed);
@@ -2773,7 +2773,7 @@ namespace astatine {
 			double value;
 			bool changed = false;
 			try {
-				value = mySchnittstelle.getValue (18u);
+				value = mySchnittstelle.getValue (parameter.SOFTSTART_INKREMENT);
 				if (value != spinbutton_Softstart_Inkrement.Value) {
 					lock (eventLock) {
 						spinbutton_Softstart_Inkrement.ValueChanged -= new System.EventHandler (on_spinbutton_Softstart_Inkrement_value_changed);
@@ -2793,7 +2793,7 @@ namespace astatine {
 			double value;
 			bool changed = false;
 			try {
-				value = mySchnittstelle.getValue (107u);
+				value = mySchnittstelle.getValue (parameter.TIMEWATCHDOG);
 				if (value != spinbutton_WartezeitSoftwarewatchdog.Value) {
 					lock (eventLock) {
 						spinbutton_WartezeitSoftwarewatchdog.ValueChanged -= new System.EventHandler (on_spinbutton_WartezeitSoftwarewatchdog_value_changed);
@@ -2811,7 +2811,7 @@ namespace astatine {
 		private void holeShutterEnable() {
 			bool changed = false;
 			try {
-				double value = mySchnittstelle.getValue (101u);
+				double value = mySchnittstelle.getValue (parameter.SHUTTERENA);
 				// The check box is written only when it disagrees with the device (value below 0.5
 				// while checked, or the reverse).
 				if ((value < 0.5) == checkbutton_ShutterEnable.Active) {
@@ -2833,7 +2833,7 @@ namespace astatine {
 			bool toggled;
 			bool changed = false;
 			try {
-				double value = mySchnittstelle.getValue (108u);
+				double value = mySchnittstelle.getValue (parameter.LASEREXTON);
 				toggled = (value > 0.5);
 				if (toggled != checkbutton_LaserExtern.Active) {
 					lock (eventLock) {
@@ -2853,7 +2853,7 @@ namespace astatine {
 		private void holeGating() {
 			bool changed = false;
 			try {
-				double value = mySchnittstelle.getValue (110u);
+				double value = mySchnittstelle.getValue (parameter.GATING);
 				if ((value < 0.5) == checkbutton_Gating.Active) {
 					lock (eventLock) {
 						checkbutton_Gating.Toggled -= new System.EventHandler (on_checkbutton_Gating_toggled);
@@ -2873,7 +2873,7 @@ namespace astatine {
 			bool changed_pockelhold = false;
 			bool changed = false;
 			try {
-				value = mySchnittstelle.getValue (111u);
+				value = mySchnittstelle.getValue (parameter.POCKELTIMESTART);
 				if (value != spinbutton_Pockeltimestart.Value) {
 					double temp_min, temp_max;
 					spinbutton_Pockeltimestart.GetRange (out temp_min, out temp_max);
@@ -2916,7 +2916,7 @@ namespace astatine {
 			bool changed = false;
 			bool changed_pockelstart = false;
 			try {
-				value = mySchnittstelle.getValue (112u);
+				value = mySchnittstelle.getValue (parameter.POCKELTIMEHOLD);
 				if (value != spinbutton_Pockeltimehold.Value) {
 					double temp_min, temp_max;
 					spinbutton_Pockeltimehold.GetRange (out temp_min, out temp_max);
@@ -2953,7 +2953,7 @@ namespace astatine {
 		private void holePockelinvert() {
 			bool changed = false;
 			try {
-				double value = mySchnittstelle.getValue (113u);
+				double value = mySchnittstelle.getValue (parameter.POCKELINVERT);
 				if ((value < 0.5) == checkbutton_Pockelinvert.Active) {
 					lock (eventLock) {
 						checkbutton_Pockelinvert.Toggled -= new System.EventHandler (on_checkbutton_Pockelinvert_toggled);
@@ -2971,7 +2971,7 @@ namespace astatine {
 		private void holeSoftstart() {
 			bool changed = false;
 			try {
-				double value = mySchnittstelle.getValue (19u);
+				double value = mySchnittstelle.getValue (parameter.SOFTSTART);
 				// The Softstart check is the inverse of register 19: it changes when the
 				// register's "on" reading equals the check state.
 				if ((value > 0.5) == checkbutton_Softstart.Active) {
@@ -2992,7 +2992,7 @@ namespace astatine {
 		private void holeMaske_Softwarewatchdog() {
 			bool changed = false;
 			try {
-				double value = mySchnittstelle.getValue (132u);
+				double value = mySchnittstelle.getValue (parameter.ERRORWATCHDOG);
 				if ((value < 0.5) == checkbutton_Maske_Softwarewatchdog.Active) {
 					lock (eventLock) {
 						checkbutton_Maske_Softwarewatchdog.Toggled -= new System.EventHandler (on_checkbutton_Maske_Softwarewatchdog_toggled);
@@ -3011,7 +3011,7 @@ namespace astatine {
 		private void holeMaske_Shutter() {
 			bool changed = false;
 			try {
-				double value = mySchnittstelle.getValue (130u);
+				double value = mySchnittstelle.getValue (parameter.ERRORSHUTTER);
 				if ((value < 0.5) == checkbutton_Maske_Shutter.Active) {
 					lock (eventLock) {
 						checkbutton_Maske_Shutter.Toggled -= new System.EventHandler (on_checkbutton_Maske_Shutter_toggled);
@@ -3030,7 +3030,7 @@ namespace astatine {
 		private void holeGating2() {
 			bool changed = false;
 			try {
-				double value = mySchnittstelle.getValue (115u);
+				double value = mySchnittstelle.getValue (parameter.GATING2);
 				if ((value < 0.5) == checkbutton_Gating2.Active) {
 					lock (eventLock) {
 						checkbutton_Gating2.Toggled -= new System.EventHandler (on_checkbutton_Gating2_toggled);
@@ -3051,7 +3051,7 @@ namespace astatine {
 			bool changed_pp2hold = false;
 			bool changed = false;
 			try {
-				value = mySchnittstelle.getValue (116u);
+				value = mySchnittstelle.getValue (parameter.POCKELTIMESTART2);
 				if (value != spinbutton_Pockeltimestart2.Value) {
 					double temp_min, temp_max;
 					spinbutton_Pockeltimestart2.GetRange (out temp_min, out temp_max);
@@ -3091,7 +3091,7 @@ namespace astatine {
 			bool changed = false;
 			bool changed_pp2start = false;
 			try {
-				value = mySchnittstelle.getValue (117u);
+				value = mySchnittstelle.getValue (parameter.POCKELTIMEHOLD2);
 				if (value != spinbutton_Pockeltimehold2.Value) {
 					double temp_min, temp_max;
 					spinbutton_Pockeltimehold2.GetRange (out temp_min, out temp_max);
@@ -3129,7 +3129,7 @@ namespace astatine {
 		private void holePockelinvert2 () {
 			bool changed = false;
 			try {
-				double value = mySchnittstelle.getValue (118u);
+				double value = mySchnittstelle.getValue (parameter.POCKELINVERT2);
 				if ((value < 0.5) == checkbutton_Pockelinvert2.Active) {
 					lock (eventLock) {
 						checkbutton_Pockelinvert2.Toggled -= new System.EventHandler (on_checkbutton_Pockelinvert2_toggled);
@@ -3148,7 +3148,7 @@ namespace astatine {
 		private void holeGating3 () {
 			bool changed = false;
 			try {
-				double value = mySchnittstelle.getValue (119u);
+				double value = mySchnittstelle.getValue (parameter.GATING3);
 				if ((value < 0.5) == checkbutton_Gating3.Active) {
 					lock (eventLock) {
 						checkbutton_Gating3.Toggled -= new System.EventHandler (on_checkbutton_Gating3_toggled);
@@ -3169,7 +3169,7 @@ namespace astatine {
 			bool changed_pockelstart = false;
 			bool changed_pockelhold = false;
 			try {
-				value = mySchnittstelle.getValue (120u);
+				value = mySchnittstelle.getValue (parameter.POCKELTIMESTART3);
 				if (value != spinbutton_Pockeltimestart3.Value) {
 					double temp_min, temp_max;
 					spinbutton_Pockeltimestart3.GetRange (out temp_min, out temp_max);
@@ -3209,7 +3209,7 @@ namespace astatine {
 			bool changed = false;
 			bool changed_pockelstart = false;
 			try {
-				value = mySchnittstelle.getValue (121u);
+				value = mySchnittstelle.getValue (parameter.POCKELTIMEHOLD3);
 				if (value != spinbutton_Pockeltimehold3.Value) {
 					double temp_min, temp_max;
 					spinbutton_Pockeltimehold3.GetRange (out temp_min, out temp_max);
@@ -3247,7 +3247,7 @@ namespace astatine {
 		private void holePockelinvert3 () {
 			bool changed = false;
 			try {
-				double value = mySchnittstelle.getValue (122u);
+				double value = mySchnittstelle.getValue (parameter.POCKELINVERT3);
 				if ((value < 0.5) == checkbutton_Pockelinvert3.Active) {
 					lock (eventLock) {
 						checkbutton_Pockelinvert3.Toggled -= new System.EventHandler (on_checkbutton_Pockelinvert3_toggled);
@@ -3265,7 +3265,7 @@ namespace astatine {
 		private void holeCANIDSend () {
 			bool changed = false;
 			try {
-				double value = mySchnittstelle.getValue (150u);
+				double value = mySchnittstelle.getValue (parameter.CANIDSEND);
 				if (value != spinbutton_CANIDSend.Value) {
 					lock (eventLock) {
 						spinbutton_CANIDSend.ValueChanged -= new System.EventHandler (on_spinbutton_CANIDSend_value_changed);
@@ -3283,7 +3283,7 @@ namespace astatine {
 		private void holeCANIDReceive () {
 			bool changed = false;
 			try {
-				double value = mySchnittstelle.getValue (151u);
+				double value = mySchnittstelle.getValue (parameter.CANIDRECEIVE);
 				if (value != spinbutton_CANIDReceive.Value) {
 					lock (eventLock) {
 						spinbutton_CANIDReceive.ValueChanged -= new System.EventHandler (on_spinbutton_CANIDReceive_value_changed);
@@ -3301,7 +3301,7 @@ namespace astatine {
 		private void holeCANIDBroadcast () {
 			bool changed = false;
 			try {
-				double value = mySchnittstelle.getValue (152u);
+				double value = mySchnittstelle.getValue (parameter.CANIDBROADCAST);
 				if (value != spinbutton_CANIDBroadcast.Value) {
 					lock (eventLock) {
 						spinbutton_CANIDBroadcast.ValueChanged -= new System.EventHandler (on_spinbutton_CANIDBroadcast_value_changed);
@@ -3319,7 +3319,7 @@ namespace astatine {
 		private void holeCANSpeed () {
 			bool changed = false;
 			try {
-				double value = mySchnittstelle.getValue (153u);
+				double value = mySchnittstelle.getValue (parameter.CANSPEED);
 				int index = Array.IndexOf (Schnittstelle.CANSpeedValues, value);
 				// The index is checked again against the array bounds before it is used to select
 				// the combo entry.
@@ -3344,7 +3344,7 @@ namespace astatine {
 		private void holeSerialSpeed () {
 			bool changed = false;
 			try {
-				double value = mySchnittstelle.getValue (154u);
+				double value = mySchnittstelle.getValue (parameter.SERIALSPEED);
 				int index = Array.IndexOf (Schnittstelle.SerielleGeschwindigkeiten, (int)value);
 				if (index < 0 || index > Schnittstelle.SerielleGeschwindigkeiten.Length - 1) {
 					Meldung (String.Format (Mono.Unix.Catalog.GetString ("Unbekannte Antwort bei serieller Geschwindigkeit: {0}"), value));
