@@ -175,7 +175,7 @@ namespace astatine {
 				gxml.Autoconnect (this);
 
 				// Setze Textzeile des Hauptfensters
-				mainwindow.Title = Mono.Unix.Catalog.GetString ("Elnoza Steuersoftware") + " 1.3";
+				mainwindow.Title = Mono.Unix.Catalog.GetString ("Elnoza Steuersoftware") + " " + Programm.version;
 
 				// Laserstromseiten verstecken, werden fuer das Astatine nicht benoetigt.
 				Gtk.Widget vbox_CW = notebook1.GetNthPage (2);
@@ -374,8 +374,8 @@ namespace astatine {
 					lock (eventLock) {
 						spinbutton_Pulsdauer.ValueChanged -= new System.EventHandler (on_Pulsdauer_value_changed);
 						pulsdauerchanged = true;
-						SpinButtonRangeChange (spinbutton_Pulsdauer, (double)Pulsdauer_min,
-							(double)Pulsdauer_max);
+						SpinButtonRangeChange (spinbutton_Pulsdauer, Pulsdauer_min,
+							Pulsdauer_max);
 					}
 					label_Pulsdauer.Text =
 						Mono.Unix.Catalog.GetString ("Pulsdauer [µs]");
@@ -385,8 +385,8 @@ namespace astatine {
 					lock (eventLock) {
 						spinbutton_Pulspause.ValueChanged -= new System.EventHandler (on_Pulspause_value_changed);
 						pulspausechanged = true;
-						SpinButtonRangeChange (spinbutton_Pulspause, (double)Pulspause_min,
-							(double)Pulspause_max);
+						SpinButtonRangeChange (spinbutton_Pulspause, Pulspause_min,
+							Pulspause_max);
 					}
 					label_Pulspause.Text =
 						Mono.Unix.Catalog.GetString ("Pulspause [µs]");
@@ -396,8 +396,8 @@ namespace astatine {
 					lock (eventLock) {
 						spinbutton_Pulsfrequenz.ValueChanged -= new System.EventHandler (on_Pulsfrequenz_value_changed);
 						pulsfrequenzchanged = true;
-						SpinButtonRangeChange (spinbutton_Pulsfrequenz, (double)Frequenz_min,
-							(double)Frequenz_max);
+						SpinButtonRangeChange (spinbutton_Pulsfrequenz, Frequenz_min,
+							Frequenz_max);
 					}
 					label_Pulsfrequenz.Text = Mono.Unix.Catalog.GetString ("Frequenz [Hz]");
 					// The Sollstrom upper bound is the smaller of register 9 and the pulse limit
@@ -495,21 +495,21 @@ namespace astatine {
 		// Verbidungsparameter aendern Callback
 		private void on_connectionsettings_activate (object o, EventArgs args)
 		{
-			connectionDialog myduckdialog = new connectionDialog (Mono.Unix.Catalog.GetString ("Verbindung"), mainwindow, DialogFlags.Modal);
-			ResponseType ret = (ResponseType)myduckdialog.Run ();
+			connectionDialog verbindungsDialog = new connectionDialog (Mono.Unix.Catalog.GetString ("Verbindung"), mainwindow, DialogFlags.Modal);
+			ResponseType ret = (ResponseType)verbindungsDialog.Run ();
 			statusbar1.Pop (id);
 			// Only Apply takes the new settings. Cancel keeps the old ones but has already popped
 			// the status text.
-			if ((int)(Gtk.ResponseType.Ok) == (int)ret) {
-				VerbindungsName = myduckdialog.connectionName;
-				VerbindungsSpeed = myduckdialog.connectionSpeed;
-				VerbindungsTyp = myduckdialog.connectionType;
+			if (ret == ResponseType.Ok) {
+				VerbindungsName = verbindungsDialog.connectionName;
+				VerbindungsSpeed = verbindungsDialog.connectionSpeed;
+				VerbindungsTyp = verbindungsDialog.connectionType;
 				statusbar1.Push (id, VerbindungsName + ", " + VerbindungsSpeed +": " + Mono.Unix.Catalog.GetString ("Nicht verbunden."));
 				menuitem_Disconnect.Sensitive = false;
 				menuitem_Connect.Sensitive = true;
 				menuitem_Connectionsettings.Sensitive = true;
 			}
-			myduckdialog.Destroy ();
+			verbindungsDialog.Destroy ();
 		}
 
 		// Aendere den Usermodus. Wechsel auf Fabrik durch Code Eingabe
@@ -533,8 +533,7 @@ namespace astatine {
 						Double code;
 						// A fixed '.' decimal separator makes parsing independent of the locale,
 						// so "1.5" reads the same on a German system.
-						System.Globalization.
-						NumberFormatInfo numberInfo = new System.Globalization.NumberFormatInfo ();
+						System.Globalization.NumberFormatInfo numberInfo = new System.Globalization.NumberFormatInfo ();
 						numberInfo.NumberDecimalSeparator = ".";
 						numberInfo.NumberGroupSeparator = ",";
 						code = Convert.ToDouble (password.Text, numberInfo);
@@ -2504,28 +2503,28 @@ namespace astatine {
 			}
 		}
 
-		// Laserlaufzeit in Minuten abfragen
+		// Betriebszeit Minuten
 		private void holeBetriebszeitMinuten ()
 		{
 			BetriebszeitMinuten = (uint)mySchnittstelle.getValue (parameter.MINUTEONTIME);
 			entry_Betriebszeit.Text = LaufZeit (BetriebszeitStunden, BetriebszeitMinuten);
 		}
 
-		// Laserlaufzeit in Stunden abfragen
+		// Betriebszeit Stunden
 		private void holeBetriebszeitStunden ()
 		{
 			BetriebszeitStunden = (uint)mySchnittstelle.getValue (parameter.HOURONTIME);
 			entry_Betriebszeit.Text = LaufZeit (BetriebszeitStunden, BetriebszeitMinuten);
 		}
 
-		// Betriebszeit Minuten
+		// Laserlaufzeit in Minuten abfragen
 		private void holeLaseranzeitMinuten ()
 		{
 			LaserAnMinuten = (uint)mySchnittstelle.getValue (parameter.MINUTELASERON);
 			entry_Laseranzeit.Text = LaufZeit (LaserAnStunden, LaserAnMinuten);
 		}
 
-		// Betriebszeit Stunden
+		// Laserlaufzeit in Stunden abfragen
 		private void holeLaseranzeitStunden ()
 		{
 			LaserAnStunden = (uint)mySchnittstelle.getValue (parameter.HOURLASERON);
@@ -2719,7 +2718,7 @@ namespace astatine {
 						}
 					} else
 						Meldung (String.Format (Mono.Unix.Catalog.GetString (
-							"Ger\u00e4t meldet unbekannte Einstellung f\u00fcr relativen Triggerzeitpunkt ({0}): {1}"), 123u, zero_one));
+							"Ger\u00e4t meldet unbekannte Einstellung f\u00fcr relativen Triggerzeitpunkt ({0}): {1}"), parameter.DELAYFLANKE, zero_one));
 				}
 			}
 			finally {
