@@ -4,7 +4,7 @@ using NUnit.Framework;
 
 namespace astatine
 {
-	// Jobs 6 bis 16: Einstellungen aus dem Fenster gegen den Stand-in
+	// Einstellungen aus dem Fenster gegen den Stand-in
 	[TestFixture]
 	public class BedienungTest : Fenstertest
 	{
@@ -16,7 +16,6 @@ namespace astatine
 			}
 		}
 
-		// Job 6
 		[Test]
 		public void Benutzermodus ()
 		{
@@ -30,7 +29,6 @@ namespace astatine
 			Assert.IsFalse (W<Notebook> ("notebook1").GetNthPage (1).Sensitive);
 		}
 
-		// Job 7
 		[Test]
 		public void LaserAnAus ()
 		{
@@ -43,7 +41,7 @@ namespace astatine
 			Assert.AreEqual ("Laser An", W<ToggleButton> ("LaserAnAus").Label);
 		}
 
-		// Job 8 und die Bereiche aus den Registern 201 bis 208
+		// Betriebsmodus und die Bereiche aus den Registern 201 bis 208
 		[Test]
 		public void Betriebsmodus ()
 		{
@@ -63,7 +61,6 @@ namespace astatine
 			Assert.AreEqual (new double[] { 2, 9000 }, new double[] { min, max });
 		}
 
-		// Job 9
 		[Test]
 		public void Stroeme ()
 		{
@@ -102,7 +99,7 @@ namespace astatine
 			Assert.AreEqual (10, W<SpinButton> ("spinbutton_Sollstrom").Value);
 		}
 
-		// Job 10 und die Pockels-Bereiche, die Pulspause und Pulsdauer folgen
+		// Pulse und die Pockels-Bereiche, die Pulspause und Pulsdauer folgen
 		[Test]
 		public void Pulse ()
 		{
@@ -121,7 +118,6 @@ namespace astatine
 			Assert.AreEqual (2000, max);
 		}
 
-		// Job 11
 		[Test]
 		public void TriggerUndSicherheit ()
 		{
@@ -156,7 +152,6 @@ namespace astatine
 			Assert.IsFalse (W<CheckButton> ("checkbutton_Gating").Active);
 		}
 
-		// Job 12
 		[Test]
 		public void PockelsZelle ()
 		{
@@ -177,7 +172,7 @@ namespace astatine
 				"P119 1", "P120 12", "P121 202", "P122 1");
 		}
 
-		// Job 13: eine neue serielle Geschwindigkeit oeffnet den Port neu
+		// Eine neue serielle Geschwindigkeit oeffnet den Port neu
 		[Test]
 		public void Schnittstellen ()
 		{
@@ -195,7 +190,6 @@ namespace astatine
 			StringAssert.EndsWith (", 115200: Verbunden.", Status ());
 		}
 
-		// Job 14
 		[Test]
 		public void Fram ()
 		{
@@ -204,7 +198,6 @@ namespace astatine
 			Erhielt ("P14 0");
 		}
 
-		// Job 15
 		[Test]
 		public void Diagnose ()
 		{
@@ -218,7 +211,7 @@ namespace astatine
 			Assert.IsFalse (W<Table> ("table_Diagnose").Visible);
 		}
 
-		// Job 16: Trennen, Beenden ueber das Menue und ueber das Schliessen des Fensters
+		// Trennen, Beenden ueber das Menue und ueber das Schliessen des Fensters
 		[Test]
 		public void TrennenUndBeenden ()
 		{

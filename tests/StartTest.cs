@@ -7,7 +7,7 @@ namespace astatine
 	[TestFixture]
 	public class StartTest : Fenstertest
 	{
-		// Job 1: das Hauptfenster aus der Ressource, Laserseite gesperrt, Verbinden grau
+		// Das Hauptfenster aus der Ressource, Laserseite gesperrt, Verbinden grau
 		[Test]
 		public void Start ()
 		{
@@ -21,7 +21,7 @@ namespace astatine
 			Assert.AreEqual (-1, W<ComboBox> ("combobox_Betriebsmodus").Active);
 		}
 
-		// Job 2: Name eintippen und Apply uebernimmt die Einstellungen
+		// Name eintippen und Apply uebernimmt die Einstellungen
 		[Test]
 		public void Verbindungseinstellungen ()
 		{

@@ -14,7 +14,7 @@ namespace astatine
 			return (string)box.Model.GetValue (zeile, 0);
 		}
 
-		// Job 3: Geraetedaten, Zusatzmodule und Modi nach dem Verbinden
+		// Geraetedaten, Zusatzmodule und Modi nach dem Verbinden
 		[Test]
 		public void Verbindungsaufbau ()
 		{
@@ -56,7 +56,7 @@ namespace astatine
 			Assert.IsTrue (W<MenuItem> ("menuitem_Connect").Sensitive);
 		}
 
-		// Job 4: der Poller zeigt die Messwerte
+		// Der Poller zeigt die Messwerte
 		[Test]
 		public void Messwerte ()
 		{
@@ -72,7 +72,7 @@ namespace astatine
 			Assert.AreEqual (2.5.ToString ("#0.0#"), W<Entry> ("entry_Analog2").Text);
 		}
 
-		// Job 5: Fehler 9 mit seinem Text, Loeschen schickt P10 0 und leert die Felder
+		// Fehler 9 mit seinem Text, Loeschen schickt P10 0 und leert die Felder
 		[Test]
 		public void FehlerAnzeigenUndLoeschen ()
 		{
