@@ -258,7 +258,6 @@ namespace astatine
 			portName = Name;
 			portSpeed = Geschwindigkeit;
 			myReadTimeout = 4000;
-			portType=Typ;
 			busy = false;
 			disposed=false;
 			io_lock = new object();

@@ -94,8 +94,8 @@ namespace astatine
 				for (int i=0;i<Schnittstelle.CANGeschwindigkeiten.Length;i++) {
 					Schnittstellengeschwindigkeit.RemoveText(0);
 				}
-				foreach (int str in Schnittstelle.SerielleGeschwindigkeiten) {
-					Schnittstellengeschwindigkeit.AppendText(str.ToString());
+				foreach (int geschwindigkeit in Schnittstelle.SerielleGeschwindigkeiten) {
+					Schnittstellengeschwindigkeit.AppendText(geschwindigkeit.ToString());
 				}
 				// Preselects 57600 baud; IndexOf returns -1 if that value is absent, leaving no
 				// active speed.
